@@ -7,7 +7,7 @@ namespace CertLib
     {
         public static X509Certificate2 SelectCert(StoreLocation location)
         {
-            X509Store store = new X509Store("MY", location);
+            X509Store store = new X509Store(StoreName.My, location);
             store.Open(OpenFlags.OpenExistingOnly);
             X509Certificate2Collection col = store.Certificates;
             X509Certificate2Collection collection   
