@@ -66,6 +66,8 @@ namespace CertLib.Tests
             String date;
             Certificates.GetExpireDate(Add("second.pfx"), out date);
             Assert.Contains("2040", date);
+            Certificates.GetExpireDate("01:23", out date);
+            Assert.Equal("", date);
         }
     }
 }

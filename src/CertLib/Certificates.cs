@@ -46,7 +46,7 @@ namespace CertLib
         public static void GetExpireDate([MarshalAs(UnmanagedType.BStr)] string serialnumber, [MarshalAs(UnmanagedType.BStr)] out string result)
         {
             X509Certificate2 cert = GetCertificate(serialnumber, StoreLocation.CurrentUser);
-            result = cert.GetExpirationDateString();
+            result = cert == null ? "" : cert.GetExpirationDateString();
         }
     }
 }
