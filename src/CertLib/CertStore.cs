@@ -9,9 +9,8 @@ namespace CertLib
         {
             X509Store store = new X509Store(StoreName.My, location);
             store.Open(OpenFlags.OpenExistingOnly);
-            X509Certificate2Collection col = store.Certificates;
             X509Certificate2Collection collection   
-                      = col.Find(X509FindType.FindByTimeValid, DateTime.Now, false);
+                      = store.Certificates.Find(X509FindType.FindByTimeValid, DateTime.Now, false);
             X509Certificate2Collection signer = X509Certificate2UI.SelectFromCollection(collection, "Izbira certifikata", "Izberi certifikat za podpisati dokument", X509SelectionFlag.SingleSelection);
             store.Close();
             return signer[0];
